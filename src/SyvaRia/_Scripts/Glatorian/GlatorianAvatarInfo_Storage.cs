@@ -1,0 +1,2 @@
+public class GlatorianAvatarInfo_Storage {
+}

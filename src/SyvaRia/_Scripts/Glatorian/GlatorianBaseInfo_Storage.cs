@@ -1,0 +1,2 @@
+public class GlatorianBaseInfo_Storage {
+}

@@ -1,0 +1,2 @@
+public class GlatorianGameRank_Storage {
+}

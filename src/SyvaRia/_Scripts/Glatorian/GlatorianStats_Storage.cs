@@ -1,0 +1,2 @@
+public class GlatorianStats_Storage {
+}

@@ -1,0 +1,52 @@
+using UnityEngine;
+
+public class HideUnlessLeague : MonoBehaviour {
+	public GlatorianLeague.ID league;
+	public GlatorianLeague.ID inLeague;
+	public bool alwaysOn;
+	private GlatorianID glatorianID = GlatorianID.MataNui;
+
+	void Start() {
+		ChooseGlatorian script = GetComponent(typeof(ChooseGlatorian)) as ChooseGlatorian;
+		if (script) {
+			glatorianID = script.glatorianID;
+		}
+		
+		// Listen to signals
+		GameController.get.signalEvent += Signal;
+
+		SetVisibility();
+	}
+
+	void OnDisable() {
+		if (GameController.exist) {
+			// Stop listening to signals
+			GameController.get.signalEvent -= Signal;
+		}
+	}
+
+	void Signal(string signal) {
+		if (signal == "GlatorianSelected") {
+			SetVisibility();
+		}
+	}
+
+	void SetVisibility() {
+		bool enabled = InfoController.get.IsVariableSet(string.Format("League{0} completed", league)) & PlayerProfileController.get.currentProfile.GetAvatar(glatorianID).bestFightOpponent.league >= inLeague;
+		enabled |= alwaysOn;
+
+		Renderer renderer;
+		foreach (Renderer rendererTemp in GetComponentsInChildren(typeof(Renderer))) {
+			renderer = (Renderer) rendererTemp;
+			renderer.enabled = enabled;
+		}
+
+		Collider collider;
+		foreach (Collider colliderTemp in GetComponentsInChildren(typeof(Collider))) {
+			collider = (Collider) colliderTemp;
+			collider.isTrigger = !(enabled);
+		}
+		
+		gameObject.layer = enabled ? 0 : Globals.IgnoreRaycastLayer;
+	}
+}
