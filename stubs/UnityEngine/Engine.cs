@@ -33,6 +33,11 @@ namespace UnityEngine {
 		public static bool GetKeyUp(string name) {
 			return up.Contains(name);
 		}
+
+		/// <summary>The host has no mouse wheel or joystick: every axis stays 0.</summary>
+		public static float GetAxis(string axisName) {
+			return 0f;
+		}
 	}
 
 	public static class Screen {

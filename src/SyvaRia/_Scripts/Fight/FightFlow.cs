@@ -50,6 +50,7 @@ public class FightFlow : MonoBehaviour {
 
 	void Start() {
 		GameController.get.signalEvent += Signal;
+		SendStateSignal(chooseOpponentState);
 	}
 
 	void OnDisable() {
@@ -64,6 +65,9 @@ public class FightFlow : MonoBehaviour {
 		}
 		else if (SignalMatchesState(signal, endFightState)) {
 			StartCoroutine(ShowEndScreenDelayed(0.5f));
+		}
+		else if (signal.StartsWith("s_" + fightWonState + "_") || signal.StartsWith("s_" + fightLostState + "_")) {
+			SendStateSignal(endFightState);
 		}
 	}
 

@@ -65,7 +65,7 @@ public class FightThornax : MonoBehaviour {
 				impact = rigidbody.transform.TransformDirection(impact);
 				rigidbody.AddForce(impact * 400);
 				rigidbody.angularVelocity = Random.onUnitSphere * Random.Range(1f, 10f);
-				FightController.get.Hit(shooter, firedFromShortRange ? FightController.AttackType.THORNAX_FAST : FightController.AttackType.THORNAX);
+				FightController.get.Hit(shooter, firedFromShortRange ? FightController.AttackType.THORNAX_CLOSE : FightController.AttackType.THORNAX);
 			}
 			else {
 				attacked.fightStats.dodges++;
