@@ -69,16 +69,9 @@ public class InfoController : Singleton<InfoController>, IStorable {
 		if (baseInfos == null) {
 			baseInfos = new GlatorianBaseInfo[baseStats.GetLength(0)];
 			for (int i = 0; i < baseInfos.Length; i++) {
-				float level = i < (int) GlatorianID.Fero ? 0.5f : (i - (int) GlatorianID.Fero) / 24f;
 				GlatorianBaseInfo info = new GlatorianBaseInfo();
 				info.id = (GlatorianID) i;
 				info.baseStats = new GlatorianStats(baseStats[i, 0], baseStats[i, 1], baseStats[i, 2], baseStats[i, 3]);
-				info.fightAI = new GlatorianFightAIBehaviour();
-				info.fightAI.attackOrWander = 0.5f + 0.5f * level;
-				info.fightAI.lightOrHeavy = (float) baseStats[i, 0] / (baseStats[i, 0] + baseStats[i, 1]);
-				info.fightAI.healThreshold = 0.3f;
-				info.fightAI.chanceOfFailure = 0.5f - 0.45f * level;
-				info.fightAI.reactionTime = 1.5f - 1.3f * level;
 				baseInfos[i] = info;
 			}
 		}
