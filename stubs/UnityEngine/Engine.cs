@@ -18,10 +18,6 @@ namespace UnityEngine {
 		/// <summary>Host part: the Unity name of a key pressed this frame, else null.</summary>
 		public static string keyDownName { get; internal set; }
 
-		public static bool anyKeyDown {
-			get { return down.Count > 0; }
-		}
-
 		public static bool GetKey(string name) {
 			return held.Contains(name);
 		}
@@ -56,9 +52,6 @@ namespace UnityEngine {
 			Host.LoadScene(name);
 		}
 
-		public static void Quit() {
-			Host.Print("quit");
-		}
 	}
 
 	public static class Debug {

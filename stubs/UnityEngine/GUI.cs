@@ -28,12 +28,9 @@ namespace UnityEngine {
 		public GUIStyleState active = new GUIStyleState();
 		public GUIStyleState focused = new GUIStyleState();
 		public Font font;
-		public int fontSize;
 		public TextAnchor alignment;
 		public ImagePosition imagePosition;
 		public bool wordWrap;
-		public float fixedWidth;
-		public float fixedHeight;
 
 		public GUIStyle() {
 		}
@@ -45,12 +42,9 @@ namespace UnityEngine {
 			active = Copy(other.active);
 			focused = Copy(other.focused);
 			font = other.font;
-			fontSize = other.fontSize;
 			alignment = other.alignment;
 			imagePosition = other.imagePosition;
 			wordWrap = other.wordWrap;
-			fixedWidth = other.fixedWidth;
-			fixedHeight = other.fixedHeight;
 		}
 
 		private static GUIStyleState Copy(GUIStyleState s) {
@@ -75,9 +69,6 @@ namespace UnityEngine {
 		public GUIStyle button = Named("button");
 		public GUIStyle box = Named("box");
 		public GUIStyle window = Named("window");
-		public GUIStyle textField = Named("textfield");
-		public GUIStyle horizontalSlider = Named("horizontalslider");
-		public GUIStyle horizontalSliderThumb = Named("horizontalsliderthumb");
 
 		private static GUIStyle Named(string name) {
 			GUIStyle s = new GUIStyle();
@@ -114,10 +105,6 @@ namespace UnityEngine {
 			this.image = image;
 			this.tooltip = tooltip ?? "";
 		}
-
-		public static GUIContent none {
-			get { return new GUIContent(); }
-		}
 	}
 
 	public sealed class GUILayoutOption {
@@ -133,13 +120,10 @@ namespace UnityEngine {
 	public static class GUI {
 		private static GUISkin _skin = new GUISkin();
 		public static bool enabled = true;
-		public static bool changed;
 		public static Color color = Color.white;
 		public static Color contentColor = Color.white;
-		public static Color backgroundColor = Color.white;
 		public static Matrix4x4 matrix = Matrix4x4.identity;
 		public static int depth;
-		public static string tooltip = "";
 
 		internal static List<string> lines = new List<string>();
 		internal static string pendingClick;
@@ -252,7 +236,6 @@ namespace UnityEngine {
 			if (focused && pendingType != null && enabled) {
 				text += pendingType;
 				pendingType = null;
-				changed = true;
 			}
 			Record("textfield \"" + text + "\"");
 			return text;
@@ -268,7 +251,6 @@ namespace UnityEngine {
 				&& float.TryParse(pendingType, NumberStyles.Float, CultureInfo.InvariantCulture, out typed)) {
 				value = Mathf.Clamp(typed, Mathf.Min(min, max), Mathf.Max(min, max));
 				pendingType = null;
-				changed = true;
 			}
 			Record("slider " + value.ToString("0.###", CultureInfo.InvariantCulture) + " [" + min + ".." + max + "]" + (enabled ? "" : " (disabled)"));
 			return value;
@@ -282,21 +264,10 @@ namespace UnityEngine {
 			focusName = name;
 		}
 
-		public static void Label(Rect position, string text) { DoLabel("label", new GUIContent(text), skin.label); }
 		public static void Label(Rect position, string text, GUIStyle style) { DoLabel("label", new GUIContent(text), style); }
-		public static void Label(Rect position, GUIContent content) { DoLabel("label", content, skin.label); }
-		public static void Label(Rect position, GUIContent content, GUIStyle style) { DoLabel("label", content, style); }
-		public static void Box(Rect position, string text) { DoLabel("box", new GUIContent(text), skin.box); }
-		public static void Box(Rect position, string text, GUIStyle style) { DoLabel("box", new GUIContent(text), style); }
-		public static void Box(Rect position, GUIContent content, GUIStyle style) { DoLabel("box", content, style); }
 		public static bool Button(Rect position, string text) { return DoButton(new GUIContent(text), skin.button); }
 		public static bool Button(Rect position, string text, GUIStyle style) { return DoButton(new GUIContent(text), style); }
-		public static bool Button(Rect position, Texture image) { return DoButton(new GUIContent(image), skin.button); }
-		public static bool Button(Rect position, Texture image, GUIStyle style) { return DoButton(new GUIContent(image), style); }
-		public static bool Button(Rect position, GUIContent content) { return DoButton(content, skin.button); }
 		public static bool Button(Rect position, GUIContent content, GUIStyle style) { return DoButton(content, style); }
-		public static string TextField(Rect position, string text) { return DoTextField(text); }
-		public static float HorizontalSlider(Rect position, float value, float min, float max) { return DoSlider(value, min, max); }
 
 		public static void DrawTexture(Rect position, Texture image) {
 			DrawTexture(position, image, ScaleMode.StretchToFill, true);
@@ -315,9 +286,6 @@ namespace UnityEngine {
 		public static void BeginGroup(Rect position) {
 		}
 
-		public static void BeginGroup(Rect position, GUIStyle style) {
-		}
-
 		public static void EndGroup() {
 		}
 	}
@@ -326,27 +294,17 @@ namespace UnityEngine {
 		public static GUILayoutOption Width(float w) { return new GUILayoutOption("width", w); }
 		public static GUILayoutOption Height(float h) { return new GUILayoutOption("height", h); }
 		public static GUILayoutOption MinWidth(float w) { return new GUILayoutOption("width", w); }
-		public static GUILayoutOption MaxWidth(float w) { return new GUILayoutOption("width", w); }
-		public static GUILayoutOption MinHeight(float h) { return new GUILayoutOption("height", h); }
 		public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption("expand", 0); }
 		public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption("expand", 0); }
 
 		public static void Label(string text, params GUILayoutOption[] options) { GUI.DoLabel("label", new GUIContent(text), GUI.skin.label); }
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.DoLabel("label", new GUIContent(text), style); }
-		public static void Label(Texture image, params GUILayoutOption[] options) { GUI.DoLabel("label", new GUIContent(image), GUI.skin.label); }
-		public static void Label(GUIContent content, params GUILayoutOption[] options) { GUI.DoLabel("label", content, GUI.skin.label); }
-		public static void Label(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { GUI.DoLabel("label", content, style); }
-		public static void Box(string text, params GUILayoutOption[] options) { GUI.DoLabel("box", new GUIContent(text), GUI.skin.box); }
 		public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.DoLabel("box", new GUIContent(text), style); }
 		public static void Box(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { GUI.DoLabel("box", content, style); }
 		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.DoButton(new GUIContent(text), GUI.skin.button); }
 		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.DoButton(new GUIContent(text), style); }
-		public static bool Button(Texture image, params GUILayoutOption[] options) { return GUI.DoButton(new GUIContent(image), GUI.skin.button); }
-		public static bool Button(Texture image, GUIStyle style, params GUILayoutOption[] options) { return GUI.DoButton(new GUIContent(image), style); }
-		public static bool Button(GUIContent content, params GUILayoutOption[] options) { return GUI.DoButton(content, GUI.skin.button); }
 		public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) { return GUI.DoButton(content, style); }
 		public static string TextField(string text, params GUILayoutOption[] options) { return GUI.DoTextField(text); }
-		public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.DoTextField(text); }
 		public static float HorizontalSlider(float value, float min, float max, params GUILayoutOption[] options) { return GUI.DoSlider(value, min, max); }
 
 		public static void Space(float pixels) {
@@ -379,9 +337,6 @@ namespace UnityEngine {
 		public static void BeginArea(Rect screenRect, GUIStyle style) {
 		}
 
-		public static void BeginArea(Rect screenRect, string text) {
-		}
-
 		public static void EndArea() {
 		}
 
@@ -408,9 +363,6 @@ namespace UnityEngine {
 	}
 
 	public static class GUIUtility {
-		public static int hotControl;
-		public static int keyboardControl;
-
 		public static void ScaleAroundPivot(Vector2 scale, Vector2 pivot) {
 			Matrix4x4 s = Matrix4x4.identity;
 			s[0, 0] = scale.x;

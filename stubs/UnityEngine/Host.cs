@@ -17,7 +17,6 @@ namespace UnityEngine {
 		private static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		private static List<Invocation> invokes = new List<Invocation>();
 		private static List<Object> toDestroy = new List<Object>();
-		private static List<KeyValuePair<Object, float>> timedDestroys = new List<KeyValuePair<Object, float>>();
 		private static List<string> touches = new List<string>();
 		private static List<KeyValuePair<string, bool>> keys = new List<KeyValuePair<string, bool>>();
 		private static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
@@ -164,12 +163,6 @@ namespace UnityEngine {
 			}
 			screen = GUI.lines;
 			GUI.EndFrame();
-			foreach (KeyValuePair<Object, float> timed in timedDestroys.ToArray()) {
-				if (Time.time >= timed.Value) {
-					timedDestroys.Remove(timed);
-					toDestroy.Add(timed.Key);
-				}
-			}
 			foreach (Object o in toDestroy.ToArray()) {
 				DestroyNow(o);
 			}
@@ -191,7 +184,6 @@ namespace UnityEngine {
 			scenes.Clear();
 			invokes.Clear();
 			toDestroy.Clear();
-			timedDestroys.Clear();
 			touches.Clear();
 			keys.Clear();
 			Input.held.Clear();
@@ -229,10 +221,6 @@ namespace UnityEngine {
 			} else {
 				DestroyNow(o);
 			}
-		}
-
-		internal static void DestroyLater(Object o, float delay) {
-			timedDestroys.Add(new KeyValuePair<Object, float>(o, Time.time + delay));
 		}
 
 		private static void DestroyNow(Object o) {
@@ -349,10 +337,6 @@ namespace UnityEngine {
 			i.method = method;
 			i.time = Time.time + delay;
 			invokes.Add(i);
-		}
-
-		internal static void CancelInvokes(MonoBehaviour owner) {
-			invokes.RemoveAll(i => i.owner == owner);
 		}
 	}
 }

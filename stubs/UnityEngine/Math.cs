@@ -12,7 +12,6 @@ namespace UnityEngine {
 		}
 
 		public static Vector2 zero { get { return new Vector2(0, 0); } }
-		public static Vector2 one { get { return new Vector2(1, 1); } }
 
 		public float magnitude {
 			get { return Mathf.Sqrt(x * x + y * y); }
@@ -47,7 +46,6 @@ namespace UnityEngine {
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-		public static Vector3 down { get { return new Vector3(0, -1, 0); } }
 		public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
 		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
 		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
@@ -68,20 +66,8 @@ namespace UnityEngine {
 			}
 		}
 
-		public void Normalize() {
-			this = normalized;
-		}
-
-		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Cross(Vector3 a, Vector3 b) {
 			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-		}
-		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return a + (b - a) * Mathf.Clamp01(t); }
-		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-		public static float Angle(Vector3 a, Vector3 b) {
-			float d = Mathf.Sqrt(a.sqrMagnitude * b.sqrMagnitude);
-			return d < 1e-10f ? 0 : Mathf.Acos(Mathf.Clamp(Dot(a, b) / d, -1, 1)) * Mathf.Rad2Deg;
 		}
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -111,16 +97,6 @@ namespace UnityEngine {
 		}
 
 		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
-
-		public static Quaternion AngleAxis(float angle, Vector3 axis) {
-			float half = angle * Mathf.Deg2Rad / 2;
-			Vector3 a = axis.normalized * Mathf.Sin(half);
-			return new Quaternion(a.x, a.y, a.z, Mathf.Cos(half));
-		}
-
-		public static Quaternion Euler(float x, float y, float z) {
-			return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
-		}
 
 		public static Quaternion LookRotation(Vector3 forward) {
 			return LookRotation(forward, Vector3.up);
@@ -155,13 +131,6 @@ namespace UnityEngine {
 			return new Quaternion(-q.x, -q.y, -q.z, q.w);
 		}
 
-		public Vector3 eulerAngles {
-			get {
-				Vector3 f = this * Vector3.forward;
-				return new Vector3(0, Mathf.Atan2(f.x, f.z) * Mathf.Rad2Deg, 0);
-			}
-		}
-
 		public static Quaternion operator *(Quaternion a, Quaternion b) {
 			return new Quaternion(
 				a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
@@ -181,41 +150,29 @@ namespace UnityEngine {
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public const float Epsilon = float.Epsilon;
-		public const float Infinity = float.PositiveInfinity;
 
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int i) { return Math.Abs(i); }
 		public static float Sign(float f) { return f >= 0 ? 1 : -1; }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
 		public static float Clamp(float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
-		public static int Clamp(int v, int min, int max) { return v < min ? min : (v > max ? max : v); }
 		public static float Clamp01(float v) { return Clamp(v, 0, 1); }
 		public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
 		public static int RoundToInt(float f) { return (int)Round(f); }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float MoveTowards(float current, float target, float maxDelta) {
 			return Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
 		}
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
-		public static float Acos(float f) { return (float)Math.Acos(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-		public static bool Approximately(float a, float b) { return Abs(a - b) < 1e-6f * Max(1f, Max(Abs(a), Abs(b))); }
 	}
 
 	public static class Random {
 		private static System.Random random = new System.Random(1);
-
-		public static void InitState(int seed) {
-			random = new System.Random(seed);
-		}
 
 		public static float value {
 			get { return (float)random.NextDouble(); }
@@ -223,10 +180,6 @@ namespace UnityEngine {
 
 		public static float Range(float min, float max) {
 			return min + (max - min) * value;
-		}
-
-		public static int Range(int min, int max) {
-			return max <= min ? min : random.Next(min, max);
 		}
 
 		public static Vector3 onUnitSphere {
@@ -237,10 +190,6 @@ namespace UnityEngine {
 				} while (v.sqrMagnitude > 1 || v.sqrMagnitude < 1e-4f);
 				return v.normalized;
 			}
-		}
-
-		public static Vector3 insideUnitSphere {
-			get { return onUnitSphere * value; }
 		}
 	}
 
@@ -293,11 +242,6 @@ namespace UnityEngine {
 			extents = (hi - lo) / 2;
 		}
 
-		public void Encapsulate(Bounds other) {
-			Encapsulate(other.min);
-			Encapsulate(other.max);
-		}
-
 		public bool Intersects(Bounds o) {
 			return min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y
 				&& min.z <= o.max.z && max.z >= o.min.z;
@@ -330,8 +274,6 @@ namespace UnityEngine {
 		public static Color green { get { return new Color(0, 1, 0); } }
 		public static Color blue { get { return new Color(0, 0, 1); } }
 		public static Color yellow { get { return new Color(1, 0.92f, 0.016f); } }
-		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f); } }
-		public static Color clear { get { return new Color(0, 0, 0, 0); } }
 
 		public static Color operator +(Color x, Color y) { return new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a); }
 		public static Color operator -(Color x, Color y) { return new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a); }

@@ -48,16 +48,6 @@ namespace UnityEngine {
 			Host.Destroy(o);
 		}
 
-		public static void Destroy(Object o, float delay) {
-			Host.DestroyLater(o, delay);
-		}
-
-		public static Object Instantiate(Object original) {
-			GameObject source = original as GameObject ?? ((Component)original).gameObject;
-			Transform t = source.transform;
-			return Instantiate(original, t.position, t.rotation);
-		}
-
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			List<MonoBehaviour> created = new List<MonoBehaviour>();
@@ -239,10 +229,6 @@ namespace UnityEngine {
 
 		public void Invoke(string methodName, float delay) {
 			Host.AddInvoke(this, methodName, delay);
-		}
-
-		public void CancelInvoke() {
-			Host.CancelInvokes(this);
 		}
 	}
 
