@@ -20,7 +20,6 @@ public class LevelLoader : Singleton<LevelLoader> {
 	}
 
 	void Awake() {
-		DontDestroyOnLoad(gameObject);
 		black = new Texture2D(1, 1);
 		black.name = "Fade";
 	}
