@@ -25,7 +25,12 @@ public static class Program {
 		string argument = space < 0 ? "" : line.Substring(space + 1).Trim();
 		switch (command) {
 		case "wait":
-			Host.Wait(float.Parse(argument, System.Globalization.CultureInfo.InvariantCulture));
+			float seconds;
+			if (float.TryParse(argument, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds)) {
+				Host.Wait(seconds);
+			} else {
+				Console.WriteLine("wait takes a number of seconds: " + argument);
+			}
 			break;
 		case "press":
 			Host.KeyDown(argument);

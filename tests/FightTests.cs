@@ -172,6 +172,11 @@ public class FightTests : IDisposable {
 		Host.Wait(InfoController.get.baseThornaxChargeTime - 2);
 		Assert.Equal(1, p1.thornaxCharge);
 		Assert.Contains("sound: Reload Thornax", log);
+		float health = p2.health;
+		Press("h", 1.05f);
+		Press("u", 1.5f);
+		Assert.Equal(1, p2.fightStats.dodges);
+		Assert.Equal(health, p2.health);
 	}
 
 	[Fact]

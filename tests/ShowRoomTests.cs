@@ -82,7 +82,8 @@ public class ShowRoomTests {
 		Assert.Equal("VulcShowroom", Application.loadedLevelName);
 		Assert.NotNull(GameObject.Find("Skrall Puppet"));
 		Assert.False(File.Exists(Path.Combine(save, "Profile.txt")));
-		Host.Wait(0.5f);
+		Program.Run("wait half");
+		Program.Run("wait 0.5");
 		Assert.True(File.Exists(Path.Combine(save, "Profile.txt")));
 		Assert.False(GUIController.get.waitingForUser);
 	}
@@ -229,6 +230,10 @@ public class ShowRoomTests {
 		Assert.False(Visible("Shield_Gresh"));
 		Touch("ShieldColumn");
 		Assert.True(Shown(S("ActivateText")));
+		Click(S("Activate"));
+		Assert.False(Shown(S("ActivateText")));
+		Assert.False(Visible("Shield_Gresh"));
+		Touch("ShieldColumn");
 		Host.Type("bluk11");
 		Click(S("Activate"));
 		Assert.False(Shown(S("ActivateText")));
@@ -246,6 +251,9 @@ public class ShowRoomTests {
 		Assert.Equal(7, Host.screen.FindAll(delegate(string l) { return l.StartsWith("slider"); }).Count);
 		Assert.True(Shown("label \"Heal when health is:\""));
 		Assert.Equal(2f / 6f, ai.attackOrWander, 4);
+		int slider = Host.screen.FindIndex(delegate(string l) { return l.StartsWith("slider"); });
+		Assert.Equal("label \"Wander\"", Host.screen[slider - 1]);
+		Assert.Equal("label \"Attack\"", Host.screen[slider + 1]);
 		Host.Click("slider#3");
 		Host.Type("0.9");
 		Host.Frame();

@@ -29,7 +29,7 @@ public static class Storage {
 	public static void Load(IStorable obj) {
 		string path = GetPath(obj);
 		if (!File.Exists(path)) {
-			Hashtable defaults = obj.storageDataDefaults;
+			Hashtable defaults = obj.storageDataDefaults;	// the getter sets obj's own fields to their defaults
 			return;
 		}
 		Hashtable data = new Hashtable();

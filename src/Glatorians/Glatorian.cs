@@ -511,7 +511,7 @@ public class Glatorian : Agent
             float frameIncrease = Time.deltaTime * InfoController.get.baseRegeneration;
 
             subHealth += frameIncrease;
-            fightStats.healed = frameIncrease;
+            fightStats.healed += frameIncrease;
 
 
             yield return 0;

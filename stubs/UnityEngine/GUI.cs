@@ -223,7 +223,6 @@ namespace UnityEngine {
 		}
 
 		internal static string DoTextField(string text) {
-			text = text ?? "";
 			int id = controlCount++;
 			if (nextControlName != null) {
 				namedControls[nextControlName] = id;

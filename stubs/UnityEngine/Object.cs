@@ -57,6 +57,7 @@ namespace UnityEngine {
 			clone.transform.rotation = rotation;
 			foreach (MonoBehaviour mb in created) {
 				Host.Send(mb, "Awake");
+				Host.Send(mb, "OnEnable");
 			}
 			if (original is GameObject) {
 				return clone;
@@ -116,6 +117,7 @@ namespace UnityEngine {
 			components.Add(c);
 			if (c is MonoBehaviour) {
 				Host.Send((MonoBehaviour)c, "Awake");
+				Host.Send((MonoBehaviour)c, "OnEnable");
 			}
 			return c;
 		}
@@ -198,6 +200,9 @@ namespace UnityEngine {
 				if (_enabled && !value && this is MonoBehaviour) {
 					_enabled = false;
 					Host.Send((MonoBehaviour)this, "OnDisable");
+				} else if (!_enabled && value && this is MonoBehaviour) {
+					_enabled = true;
+					Host.Send((MonoBehaviour)this, "OnEnable");
 				}
 				_enabled = value;
 			}

@@ -499,7 +499,7 @@ public class FightController : MiniGame
 					float finalDamage = InfoController.get.baseDamageLight 
 						+ InfoController.get.strengthLightDamageBonus * attackerStats.strength;
 					otherGlatorian.health -= finalDamage;
-					otherGlatorian.HeavyImpact();
+					otherGlatorian.LightImpact();
 					++attacker.fightStats.lightHits;
 					attacker.fightStats.mostHitDamage = Mathf.Max(finalDamage / otherGlatorian.maxHealth, attacker.fightStats.mostHitDamage);
 					CameraController.get.AddEffect(new ShakeCamera(lightShake.magnitude, lightShake.speed), lightShake.time);
@@ -538,7 +538,7 @@ public class FightController : MiniGame
 			otherGlatorian.health -= finalDamageThornax * modifier;  
 			otherGlatorian.ThornaxImpact();
 			++attacker.fightStats.thornaxHits;
-			attacker.fightStats.mostHitDamage = Mathf.Max(finalDamageThornax / otherGlatorian.maxHealth, attacker.fightStats.mostHitDamage);
+			attacker.fightStats.mostHitDamage = Mathf.Max(finalDamageThornax * modifier / otherGlatorian.maxHealth, attacker.fightStats.mostHitDamage);
 			break;
 		default:
 			Debug.LogWarning(string.Format("AttackType {0} not implemented", attackType.ToString()));

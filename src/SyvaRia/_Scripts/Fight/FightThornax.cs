@@ -55,7 +55,7 @@ public class FightThornax : MonoBehaviour {
 		Puppet puppet = other.GetComponent(typeof(Puppet)) as Puppet;
 		if (puppet) {
 			Glatorian attacked = puppet.agent as Glatorian;
-			if (attacked) {
+			if (attacked && !attacked.isDodging) {
 				Invoke("DisableTrigger", 0.1f);
 				rigidbody.isKinematic = false;
 				rigidbody.useGravity = true;
@@ -67,7 +67,7 @@ public class FightThornax : MonoBehaviour {
 				rigidbody.angularVelocity = Random.onUnitSphere * Random.Range(1f, 10f);
 				FightController.get.Hit(shooter, firedFromShortRange ? FightController.AttackType.THORNAX_CLOSE : FightController.AttackType.THORNAX);
 			}
-			else {
+			else if (attacked) {
 				attacked.fightStats.dodges++;
 			}
 		}

@@ -66,12 +66,12 @@ public class GlatorianFightAIBehaviour {
 		Rect screen = CameraController.get.screenRect;
 		Rect pos = new Rect(screen.x, screen.y + 85, 350, 300);
 		GUILayout.BeginArea(pos);
-		DrawProperty(ref attackOrWander,	"Attack or wander",			"Attack",		"Wander");
-		DrawProperty(ref lightOrHeavy,		"Light or heavy attack",	"Light",		"Heavy");
-		DrawProperty(ref meleeOrRanged,		"Melee or ranged attack",	"Melee",		"Ranged");
-		DrawProperty(ref defenseStyle,		"Defense style",			"Aggr.",		"Def.");
-		DrawProperty(ref stayOrChicken,		"Stay or run away",			"Stay",			"Chicken");
-		DrawProperty(ref parryOrDodge,		"Parry or dodge",			"Parry",		"Dodge");
+		DrawProperty(ref attackOrWander,	"Attack or wander",			"Wander",		"Attack");
+		DrawProperty(ref lightOrHeavy,		"Light or heavy attack",	"Heavy",		"Light");
+		DrawProperty(ref meleeOrRanged,		"Melee or ranged attack",	"Ranged",		"Melee");
+		DrawProperty(ref defenseStyle,		"Defense style",			"Def.",		"Aggr.");
+		DrawProperty(ref stayOrChicken,		"Stay or run away",			"Chicken",		"Stay");
+		DrawProperty(ref parryOrDodge,		"Parry or dodge",			"Dodge",		"Parry");
 		DrawProperty(ref healThreshold,		"Heal when health is");
 		GUILayout.EndArea();
 	}

@@ -11,11 +11,13 @@ public class HideUnlessLeague : MonoBehaviour {
 		if (script) {
 			glatorianID = script.glatorianID;
 		}
-		
-		// Listen to signals
-		GameController.get.signalEvent += Signal;
 
 		SetVisibility();
+	}
+
+	void OnEnable() {
+		// Listen to signals
+		GameController.get.signalEvent += Signal;
 	}
 
 	void OnDisable() {

@@ -58,7 +58,7 @@ public class ShowRoom : MonoBehaviour {
   private GUIController.GUIBlock tutorialBlock;
   
   private GUIController.GUIBlock unlockBlock;
-  private string code;
+  private string code = "";
   
   void Start() {
     GameController.get.signalEvent += Signal;
