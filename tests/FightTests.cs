@@ -350,4 +350,15 @@ public class FightTests : IDisposable {
 		Assert.NotEmpty(Directory.GetFileSystemEntries(saveDir));
 		Assert.Contains("s_EndFight", signals);
 	}
+
+	[Fact]
+	public void BothDownInOneFrameIsARecordedLoss() {
+		Start();
+		p1.health = p2.health = 1;
+		Host.KeyDown("h");
+		Host.KeyDown("l");
+		Host.Wait(3);
+		Assert.Equal(p2, fight.winner);
+		Assert.Equal(1, PlayerProfileController.get.currentProfile.avatar.fightsLost);
+	}
 }

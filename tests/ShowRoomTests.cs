@@ -363,7 +363,7 @@ public class ShowRoomTests {
 	}
 
 	[Fact]
-	public void Options_CancelDropsChangesAndCloseAppliesThem() {
+	public void Options_CancelDropsChangesAndCloseOrCreditsAppliesAndSavesThem() {
 		Enter("VulcShowroom");
 		Touch("BigShield");
 		Host.Click("slider#1");
@@ -382,5 +382,12 @@ public class ShowRoomTests {
 		Click(S("Close"));
 		Assert.Equal(1, Options.get.qualityLevel);
 		Assert.False(GUIController.get.waitingForUser);
+		Touch("BigShield");
+		Host.Click("slider#1");
+		Host.Type("2");
+		Host.Frame();
+		Click(S("Credits"));
+		Restart();
+		Assert.Equal(2, Options.get.qualityLevel);
 	}
 }

@@ -257,7 +257,7 @@ public class FightController : MiniGame
 				PlayerProfileController.get.currentProfile.avatar.WinFight(player1.fightStats, player1, (GlatorianID)player2.templateID);
 				AudioController.get.PlaySound ("Crowd going crazy");
 			}
-			if (player2.alive && !player1.alive) 
+			if (!player1.alive) 
 			{
 				winner = player2;
 				loser = player1;

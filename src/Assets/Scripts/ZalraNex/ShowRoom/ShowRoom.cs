@@ -1057,10 +1057,10 @@ public class ShowRoom : MonoBehaviour {
             DrawVersion();
             GUILayout.FlexibleSpace();
             if (GUIUtilities.Button(Local.STR["Credits"])) {
-              HideOptions();
               if (Options.hasChanges) {
                 Options.Apply(Options.shadow);
               }
+              HideOptions();
               LevelLoader.get.Load("Credits");
             }
             GUILayout.Space(10f);
