@@ -82,8 +82,7 @@ public class ShowRoomTests {
 		Assert.Equal("VulcShowroom", Application.loadedLevelName);
 		Assert.NotNull(GameObject.Find("Skrall Puppet"));
 		Assert.False(File.Exists(Path.Combine(save, "Profile.txt")));
-		Program.Run("wait half");
-		Program.Run("wait 0.5");
+		Host.Wait(0.5f);
 		Assert.True(File.Exists(Path.Combine(save, "Profile.txt")));
 		Assert.False(GUIController.get.waitingForUser);
 	}
