@@ -197,14 +197,11 @@ namespace UnityEngine {
 		public bool enabled {
 			get { return _enabled; }
 			set {
-				if (_enabled && !value && this is MonoBehaviour) {
-					_enabled = false;
-					Host.Send((MonoBehaviour)this, "OnDisable");
-				} else if (!_enabled && value && this is MonoBehaviour) {
-					_enabled = true;
-					Host.Send((MonoBehaviour)this, "OnEnable");
-				}
+				bool changed = _enabled != value;
 				_enabled = value;
+				if (changed && this is MonoBehaviour) {
+					Host.Send((MonoBehaviour)this, value ? "OnEnable" : "OnDisable");
+				}
 			}
 		}
 	}
