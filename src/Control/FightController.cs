@@ -595,9 +595,9 @@ public class FightController : MiniGame
 			Matrix4x4 projectionMatrix = GUI.matrix;
 			Vector3 rotationPivot = new Vector2(
 				screenRect.width/2.0f - screenRect.width/2.0f * GUI.matrix[0,0] 
-					+ (float)(this.lifeCounterPosision.x + lifeCounter.width/2) * GUI.matrix[0,0], 
+					+ (this.lifeCounterPosision.x + lifeCounter.width/2) * GUI.matrix[0,0], 
 				screenRect.height/2.0f - screenRect.height/2.0f * GUI.matrix[1,1]  
-					+(float)(this.lifeCounterPosision.y + lifeCounter.height/2) * GUI.matrix[1,1]);
+					+(this.lifeCounterPosision.y + lifeCounter.height/2) * GUI.matrix[1,1]);
 			Vector3 scalePivot = new Vector2(
 				Screen.width  + rotationPivot.x * Mathf.Sign(GUI.matrix[0,0]), 
 				Screen.height + rotationPivot.y * Mathf.Sign(GUI.matrix[1,1])

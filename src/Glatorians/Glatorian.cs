@@ -314,8 +314,6 @@ public class Glatorian : Agent
         float scale = subHealth / healthPerTab;
         float counterAngle = 360 - (360 - 60 * healthTabs);
 
-        float targetThornax = thornaxCharge;
-
         if (scale < greenBarScale)
         {
             greenBarScale = Mathf.Clamp(greenBarScale - greenBarSpeed * Time.deltaTime, scale, healthPerTab);
@@ -348,7 +346,7 @@ public class Glatorian : Agent
         if (lifeCounterAngle == counterAngle)
             healthColorIndex = healthTabs;
 
-        blueBarScale = targetThornax;
+        blueBarScale = thornaxCharge;
     } 
     #endregion
 

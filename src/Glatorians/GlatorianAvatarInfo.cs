@@ -289,8 +289,7 @@ public class GlatorianAvatarInfo : GlatorianInfo, IStorable {
 
 	public Hashtable storageDataDefaults {
 		get {
-			Hashtable data = base.storageDataDefaults;
-			return data;
+			return base.storageDataDefaults;
 	    }
 	}
 	#endregion

@@ -37,15 +37,11 @@ public class HideUnlessLeague : MonoBehaviour {
 		bool enabled = InfoController.get.IsVariableSet(string.Format("League{0} completed", league)) & PlayerProfileController.get.currentProfile.GetAvatar(glatorianID).bestFightOpponent.league >= inLeague;
 		enabled |= alwaysOn;
 
-		Renderer renderer;
-		foreach (Renderer rendererTemp in GetComponentsInChildren(typeof(Renderer))) {
-			renderer = (Renderer) rendererTemp;
+		foreach (Renderer renderer in GetComponentsInChildren(typeof(Renderer))) {
 			renderer.enabled = enabled;
 		}
 
-		Collider collider;
-		foreach (Collider colliderTemp in GetComponentsInChildren(typeof(Collider))) {
-			collider = (Collider) colliderTemp;
+		foreach (Collider collider in GetComponentsInChildren(typeof(Collider))) {
 			collider.isTrigger = !(enabled);
 		}
 		

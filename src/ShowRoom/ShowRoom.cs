@@ -264,10 +264,9 @@ public class ShowRoom : MonoBehaviour {
         GUIContent opponentContent = new GUIContent("\n" + opponents[i].id.ToString().ToUpper(), AssetController.get.GetTexture2DByName(string.Format("{0}Shield", opponents[i].id.ToString())));
         Rect selRect = GUILayoutUtility.GetRect(opponentContent, selectStyle, GUILayout.Width(height), GUILayout.Height(height));
         
-        Rect buttonrect = selRect;
         //to local coordinates is only correct for selectOpponentWindow
         Vector2 mousePos = new Vector2(Input.mousePosition.x - centeredRect.x, Screen.height - Input.mousePosition.y - centeredRect.y);
-        if (Utilities.RectContainsPoint(buttonrect, mousePos)) {
+        if (Utilities.RectContainsPoint(selRect, mousePos)) {
           GUI.contentColor = hoverColor;
         } else if (i == selectedOpponent) {
           GUI.contentColor = selectedColor;
@@ -313,9 +312,7 @@ public class ShowRoom : MonoBehaviour {
   private float GetOpponentNameWidth(GUIStyle style) {
     float width = 0f;
     
-    GlatorianInfo opponent;
-    foreach (GlatorianInfo opponent1 in InfoController.get.leagues[0].glatorians) {
-      opponent = opponent1;
+    foreach (GlatorianInfo opponent in InfoController.get.leagues[0].glatorians) {
       if (opponent.id == PlayerProfileController.get.currentProfile.avatar.id) {
         continue;
       }
@@ -374,10 +371,10 @@ public class ShowRoom : MonoBehaviour {
     scrollPosition = GUILayout.BeginScrollView(scrollPosition);
     GUILayout.BeginHorizontal();
     GUILayout.BeginVertical();
-    DrawAwardRange(0, (int)(AwardController.get.awards.Count / 2) - 2);
+    DrawAwardRange(0, AwardController.get.awards.Count / 2 - 2);
     GUILayout.EndVertical();
     GUILayout.BeginVertical();
-    DrawAwardRange((int)(AwardController.get.awards.Count / 2) - 1, AwardController.get.awards.Count - 1);
+    DrawAwardRange(AwardController.get.awards.Count / 2 - 1, AwardController.get.awards.Count - 1);
     GUILayout.EndVertical();
     GUILayout.EndHorizontal();
     GUILayout.EndScrollView();
@@ -936,10 +933,9 @@ public class ShowRoom : MonoBehaviour {
           GUILayout.EndHorizontal();
           
           if (GUI.enabled) {
-            Rect buttonrect = buttonRect;
             //to local coordinates is only correct for selectOpponentWindow
             Vector2 mousePos = new Vector2(Input.mousePosition.x - screen.x, Screen.height - Input.mousePosition.y - screen.y);
-            if (Utilities.RectContainsPoint(buttonrect, mousePos)) {
+            if (Utilities.RectContainsPoint(buttonRect, mousePos)) {
               GUI.contentColor = hoverColor;
             } else if (avatar.fightOpponent.league == league.leagueID && avatar.fightOpponent.position == thisPosition) {
               GUI.contentColor = selectedColor;
