@@ -102,8 +102,8 @@ public class FightFlow : MonoBehaviour {
 		StatLabel(Local.STR["LightHits"], stats.lightHits, stats.lightAttacks);
 		StatLabel(Local.STR["HeavyHits"], stats.heavyHits, stats.heavyAttacks);
 		StatLabel(Local.STR["ThornaxHits"], stats.thornaxHits, stats.thornaxAttacks);
-		StatLabel2(Local.STR["AttacksParried"], stats.parries);
-		StatLabel2(Local.STR["AttacksDodged"], stats.dodges);
+		StatCountLabel(Local.STR["AttacksParried"], stats.parries);
+		StatCountLabel(Local.STR["AttacksDodged"], stats.dodges);
 		GUILayout.Space(20f);
 
 		GUILayout.FlexibleSpace();
@@ -137,7 +137,7 @@ public class FightFlow : MonoBehaviour {
 		GUILayout.EndHorizontal();
 	}
 
-	void StatLabel2(string label, int value) {
+	void StatCountLabel(string label, int value) {
 		GUILayout.BeginHorizontal();
 		GUILayout.Label(label);
 		GUILayout.FlexibleSpace();

@@ -79,7 +79,7 @@ public class Glatorian : Agent
     private float _blueBarScale = 1;
 
     private float greenBarSpeed = 1;
-    private float liftTabSpeed = 60;
+    private float lifeTabSpeed = 60;
     #endregion
 
     #region Properties
@@ -340,7 +340,7 @@ public class Glatorian : Agent
 
         if (counterAngle < lifeCounterAngle)
         {
-            lifeCounterAngle = Mathf.Clamp(lifeCounterAngle - liftTabSpeed * Time.deltaTime, counterAngle, 360);
+            lifeCounterAngle = Mathf.Clamp(lifeCounterAngle - lifeTabSpeed * Time.deltaTime, counterAngle, 360);
         }
 
         if (lifeCounterAngle == counterAngle)
