@@ -28,7 +28,7 @@ public class DataTests {
 	}
 
 	[Fact]
-	public void D1_ProfileAvatarsVariablesAndOptionsSurviveARestart() {
+	public void ProfileAvatarsVariablesAndOptionsSurviveARestart() {
 		PlayerProfile profile = PlayerProfileController.get.currentProfile;
 		profile.SetAvatar(GlatorianID.Gresh);
 		GlatorianAvatarInfo gresh = profile.avatar;
@@ -70,7 +70,7 @@ public class DataTests {
 	}
 
 	[Fact]
-	public void D2_WinningTheLadderClimbsALeagueWithItsPointsAndOpponents() {
+	public void WinningTheLadderClimbsALeagueWithItsPointsAndOpponents() {
 		GlatorianAvatarInfo me = PlayerProfileController.get.currentProfile.avatar;
 		GlatorianLeague league = InfoController.get.leaguesVulcanus[0];
 		Glatorian fighter = Fighter(me, 100f);
@@ -102,7 +102,7 @@ public class DataTests {
 	}
 
 	[Fact]
-	public void D3_SpikeResultsCountKeepTheLowestOpponentScoreAndAreSaved() {
+	public void SpikeResultsCountKeepTheLowestOpponentScoreAndAreSaved() {
 		GlatorianAvatarInfo me = PlayerProfileController.get.currentProfile.avatar;
 		me.WinSpike(5, 3);
 		me.WinSpike(5, 1);

@@ -66,7 +66,7 @@ public class FightTests : IDisposable {
 	}
 
 	[Fact]
-	public void F1_BothSpawnAtFullHealthThenTheCountdownRunsAndTheFightPlays() {
+	public void BothSpawnAtFullHealthThenTheCountdownRunsAndTheFightPlays() {
 		Host.LoadScene("FightGame");
 		List<string> seen = new List<string>();
 		for (int i = 0; i < 30; i++) {
@@ -90,7 +90,7 @@ public class FightTests : IDisposable {
 	}
 
 	[Fact]
-	public void F2_KeysMoveAsSeenFromTheCameraStoppingAtMinDistanceAndWalls() {
+	public void KeysMoveAsSeenFromTheCameraStoppingAtMinDistanceAndWalls() {
 		Start();
 		Close();
 		Assert.Equal(Glatorian.State.IDLE, p1.state);
@@ -106,7 +106,7 @@ public class FightTests : IDisposable {
 	}
 
 	[Fact]
-	public void F3_LightAndHeavyHitsTakeHealthByStrength() {
+	public void LightAndHeavyHitsTakeHealthByStrength() {
 		Start();
 		Close();
 		InfoController info = InfoController.get;
@@ -125,7 +125,7 @@ public class FightTests : IDisposable {
 	}
 
 	[Fact]
-	public void F4_HoldingParryParriesUntilReleased() {
+	public void HoldingParryParriesUntilReleased() {
 		Start();
 		Host.KeyDown("r");
 		Host.Wait(0.1f);
@@ -140,7 +140,7 @@ public class FightTests : IDisposable {
 	}
 
 	[Fact]
-	public void F5_DodgeInAndOutSidewaysAndBackrollFiringTheThornax() {
+	public void DodgeInAndOutSidewaysAndBackrollFiringTheThornax() {
 		Start();
 		Press("x", 2);
 		Assert.True(p1.position.x > 7.5f, "rolled back");
@@ -158,7 +158,7 @@ public class FightTests : IDisposable {
 	}
 
 	[Fact]
-	public void F6_ThornaxFiresOnlyWhenChargedHitsAndRecharges() {
+	public void ThornaxFiresOnlyWhenChargedHitsAndRecharges() {
 		Start();
 		Press("h", 2);
 		Assert.Equal(1, p1.fightStats.thornaxAttacks);
@@ -180,7 +180,7 @@ public class FightTests : IDisposable {
 	}
 
 	[Fact]
-	public void F7_HealingRegeneratesOnlyInsideTheCurrentTab() {
+	public void HealingRegeneratesOnlyInsideTheCurrentTab() {
 		Start();
 		p1.health = p1.healthPerTab * 2.5f;
 		Host.KeyDown("c");
@@ -195,7 +195,7 @@ public class FightTests : IDisposable {
 	}
 
 	[Fact]
-	public void F8_Taunt() {
+	public void Taunt() {
 		Start();
 		Press("p", 0.1f);
 		Assert.Equal(Glatorian.State.TAUNT, p2.state);
@@ -205,7 +205,7 @@ public class FightTests : IDisposable {
 	}
 
 	[Fact]
-	public void F9_HudBarsFollowHealthAndThornaxCharge() {
+	public void HudBarsFollowHealthAndThornaxCharge() {
 		Start();
 		Press("h", 3);
 		List<string> bars = Host.screen.FindAll(delegate(string line) { return line.StartsWith("texture GreenBar"); });
@@ -221,7 +221,7 @@ public class FightTests : IDisposable {
 	}
 
 	[Fact]
-	public void F10_AWinUpdatesTheAvatarAndEndsTheFight() {
+	public void AWinUpdatesTheAvatarAndEndsTheFight() {
 		Start();
 		GlatorianAvatarInfo avatar = PlayerProfileController.get.currentProfile.avatar;
 		GlatorianLeague.Position rank = avatar.bestFightOpponent.position;
@@ -240,7 +240,7 @@ public class FightTests : IDisposable {
 	}
 
 	[Fact]
-	public void F11_EndScreenShowsStatsTryAgainRestartsAndExitLeaves() {
+	public void EndScreenShowsStatsTryAgainRestartsAndExitLeaves() {
 		Start();
 		Close();
 		Press("f", 1.5f);
@@ -264,7 +264,7 @@ public class FightTests : IDisposable {
 	}
 
 	[Fact]
-	public void F12_ForceEndGameIsALossForPlayer1() {
+	public void ForceEndGameIsALossForPlayer1() {
 		Start();
 		fight.ForceEndGame();
 		Assert.Equal(p2, fight.winner);

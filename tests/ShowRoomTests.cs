@@ -76,7 +76,7 @@ public class ShowRoomTests {
 	}
 
 	[Fact]
-	public void S1_EnterShowsTheAvatarAndSavesOnceTheFadeEnds() {
+	public void EnterShowsTheAvatarAndSavesOnceTheFadeEnds() {
 		LevelLoader.get.Load("VulcShowroom");
 		Host.Wait(0.7f);
 		Assert.Equal("VulcShowroom", Application.loadedLevelName);
@@ -88,7 +88,7 @@ public class ShowRoomTests {
 	}
 
 	[Fact]
-	public void S2_ClickingAnUnlockedShieldMakesItsGlatorianTheAvatar() {
+	public void ClickingAnUnlockedShieldMakesItsGlatorianTheAvatar() {
 		InfoController.get.SetVariable("LeagueLEAGUE_ONE completed");
 		Enter("VulcShowroom");
 		Assert.True(Visible("Shield_Gresh"));
@@ -102,7 +102,7 @@ public class ShowRoomTests {
 	}
 
 	[Fact]
-	public void S3_CharacterSheetShowsTheAvatarAndBackSavesSpentPoints() {
+	public void CharacterSheetShowsTheAvatarAndBackSavesSpentPoints() {
 		avatar.unusedStatPoints = 2;
 		Enter("VulcShowroom");
 		Touch("Avatar");
@@ -122,7 +122,7 @@ public class ShowRoomTests {
 	}
 
 	[Fact]
-	public void S4_LeagueBoardChallengeLoadsTheTutorialFightAgainstThePickedOpponent() {
+	public void LeagueBoardChallengeLoadsTheTutorialFightAgainstThePickedOpponent() {
 		Enter("VulcShowroom");
 		Touch("Exit");
 		Click(S("FightGame"));
@@ -141,7 +141,7 @@ public class ShowRoomTests {
 	}
 
 	[Fact]
-	public void S5_ArenaMagnaChallengeLoadsTheArenaFight() {
+	public void ArenaMagnaChallengeLoadsTheArenaFight() {
 		Enter("ShowRoom");
 		Touch("Exit");
 		Assert.True(Shown(S("ArenaMagna").ToUpper()));
@@ -153,7 +153,7 @@ public class ShowRoomTests {
 	}
 
 	[Fact]
-	public void S6_ExitMenuBackThenTentsLoadsTheDwelling() {
+	public void ExitMenuBackThenTentsLoadsTheDwelling() {
 		Enter("VulcShowroom");
 		Touch("Exit");
 		Assert.False(Enabled("[Arena]"));
@@ -166,7 +166,7 @@ public class ShowRoomTests {
 	}
 
 	[Fact]
-	public void S7_LegendIsAnnouncedShowsTheCreditsOnceAndIsListedFirst() {
+	public void LegendIsAnnouncedShowsTheCreditsOnceAndIsListedFirst() {
 		avatar.fightGameCompleted = true;
 		Enter("VulcShowroom");
 		Assert.True(Shown(S("Congratulations")));
@@ -187,7 +187,7 @@ public class ShowRoomTests {
 	}
 
 	[Fact]
-	public void S8_RebindingAKeyAppliesOnCloseIsSavedAndDrivesTheFight() {
+	public void RebindingAKeyAppliesOnCloseIsSavedAndDrivesTheFight() {
 		Enter("VulcShowroom");
 		Touch("BigShield");
 		Assert.True(Shown("label \"" + Options.get.version + "\""));
@@ -215,7 +215,7 @@ public class ShowRoomTests {
 	}
 
 	[Fact]
-	public void S9_TutorialShowsTheKeyboardUntilBack() {
+	public void TutorialShowsTheKeyboardUntilBack() {
 		Enter("VulcShowroom");
 		Touch("TutorialShield");
 		Assert.True(Shown("texture Keyboard 0,0 1024x768"));
@@ -224,7 +224,7 @@ public class ShowRoomTests {
 	}
 
 	[Fact]
-	public void S10_UnlockCodeCompletesLeagueOneAndShowsGreshsShield() {
+	public void UnlockCodeCompletesLeagueOneAndShowsGreshsShield() {
 		Enter("VulcShowroom");
 		Assert.False(Visible("Shield_Gresh"));
 		Touch("ShieldColumn");
@@ -242,7 +242,7 @@ public class ShowRoomTests {
 	}
 
 	[Fact]
-	public void D4_AIPanelShowsItsSlidersAndSnapsValuesToSixths() {
+	public void AIPanelShowsItsSlidersAndSnapsValuesToSixths() {
 		GlatorianFightAIBehaviour ai = new GlatorianFightAIBehaviour();
 		ai.attackOrWander = 0.4f;
 		GUIController.get.ShowBlock(delegate(GUIController.GUIBlock block) { ai.DrawGUI(); }, 0f);
