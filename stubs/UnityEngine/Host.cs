@@ -318,6 +318,14 @@ namespace UnityEngine {
 			}
 		}
 
+		// A new behaviour gets Awake, then OnEnable unless Awake disabled it.
+		internal static void Wake(MonoBehaviour mb) {
+			Send(mb, "Awake");
+			if (mb.enabled) {
+				Send(mb, "OnEnable");
+			}
+		}
+
 		internal static void SendToAll(GameObject go, string message, object argument) {
 			foreach (Component c in go.components.ToArray()) {
 				MonoBehaviour mb = c as MonoBehaviour;

@@ -56,8 +56,7 @@ namespace UnityEngine {
 			clone.transform.position = position;
 			clone.transform.rotation = rotation;
 			foreach (MonoBehaviour mb in created) {
-				Host.Send(mb, "Awake");
-				Host.Send(mb, "OnEnable");
+				Host.Wake(mb);
 			}
 			if (original is GameObject) {
 				return clone;
@@ -116,8 +115,7 @@ namespace UnityEngine {
 			c.gameObject = this;
 			components.Add(c);
 			if (c is MonoBehaviour) {
-				Host.Send((MonoBehaviour)c, "Awake");
-				Host.Send((MonoBehaviour)c, "OnEnable");
+				Host.Wake((MonoBehaviour)c);
 			}
 			return c;
 		}
